@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using PELDEBEX.Client.Framework.Attributes;
+
+namespace PELDEBEX.Client.Framework
+{
+    public interface IModule
+    {
+        EventArgs PerformAction(string action, object sender, EventArgs e);
+    }
+
+    public abstract class BaseClass : IModule
+    {
+        #region Private Variables
+        private readonly Dictionary<string, Func<string, object, EventArgs, EventArgs>> _handlers = new();
+        #endregion
+
+        public virtual void RegisterHandlers()
+        {
+        }
+
+        /// <summary>
+        /// Adds the handler of an action; an action that is not enabled is not performed
+        /// </summary>
+        protected void AddSupportedAction(string action, Func<string, object, EventArgs, EventArgs> handler, bool enabled)
+        {
+            if (enabled)
+            {
+                _handlers[action] = handler;
+            }
+        }
+
+        public EventArgs PerformAction(string action, object sender, EventArgs e)
+        {
+            return _handlers[action](action, sender, e);
+        }
+    }
+
+    public sealed class ModuleInfo
+    {
+        public IModule PrimaryModule { get; set; }
+    }
+
+    public sealed class ModuleInfoCollection
+    {
+        #region Private Static Variables
+        private static readonly ModuleInfoCollection _moduleInfoCollection = new();
+        #endregion
+
+        private readonly Dictionary<string, ModuleInfo> _modules = new();
+
+        public static ModuleInfoCollection InstanceOf()
+        {
+            return _moduleInfoCollection;
+        }
+
+        public ModuleInfo this[string name]
+        {
+            get { return _modules[name]; }
+        }
+
+        /// <summary>
+        /// Registers a module under the name in its [Module] attribute
+        /// </summary>
+        public void Register(IModule module)
+        {
+            ModuleAttribute attribute = (ModuleAttribute)Attribute.GetCustomAttribute(module.GetType(), typeof(ModuleAttribute));
+            _modules[attribute.Name] = new ModuleInfo { PrimaryModule = module };
+        }
+    }
+}
+
+namespace PELDEBEX.Client.Framework.Attributes
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ModuleAttribute : Attribute
+    {
+        public ModuleAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+}
+
+namespace PELDEBEX.Client.Framework.Default.EventArgs
+{
+    public class ParameterEventArgs<T> : System.EventArgs
+    {
+        public ParameterEventArgs(T parameter)
+        {
+            Parameter = parameter;
+        }
+
+        public T Parameter { get; }
+    }
+}
+
+namespace PELDEBEX.Client.Global
+{
+    public static class Global
+    {
+        public static Guid LoginUserId { get; set; }
+        public static bool IsViewingSharedCalendar { get; set; }
+    }
+
+    public static class GlobalModuleNames
+    {
+        public const string UserInformation = "UserInformation.Modules.UserInformation";
+    }
+
+    public static class GlobalActionNames
+    {
+        public const string UserInformationSetUserID = nameof(UserInformationSetUserID);
+        public const string UserInformationOpenModule = nameof(UserInformationOpenModule);
+    }
+}
