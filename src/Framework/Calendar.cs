@@ -18,29 +18,19 @@ namespace PELDEBEX.Client.Framework.Calendar.Editor.Attributes
 
 namespace PELDEBEX.Client.Framework.Calendar.Editor.EventArgs
 {
-    public class NewAppointmentEventArgs : System.EventArgs
+    public class NewAppointmentEventArgs(List<Guid> entities, string title, Guid opportunityId, Guid noteId, Guid taskId, Guid phoneId) : System.EventArgs
     {
         public NewAppointmentEventArgs(List<Guid> entities, string title)
             : this(entities, title, Guid.Empty, Guid.Empty, Guid.Empty, Guid.Empty)
         {
         }
 
-        public NewAppointmentEventArgs(List<Guid> entities, string title, Guid opportunityId, Guid noteId, Guid taskId, Guid phoneId)
-        {
-            Entities = entities;
-            Title = title;
-            OpportunityId = opportunityId;
-            NoteId = noteId;
-            TaskId = taskId;
-            PhoneId = phoneId;
-        }
-
-        public List<Guid> Entities { get; }
-        public string Title { get; }
-        public Guid OpportunityId { get; }
-        public Guid NoteId { get; }
-        public Guid TaskId { get; }
-        public Guid PhoneId { get; }
+        public List<Guid> Entities { get; } = entities;
+        public string Title { get; } = title;
+        public Guid OpportunityId { get; } = opportunityId;
+        public Guid NoteId { get; } = noteId;
+        public Guid TaskId { get; } = taskId;
+        public Guid PhoneId { get; } = phoneId;
     }
 }
 
@@ -52,16 +42,10 @@ namespace PELDEBEX.Client.Framework.Calendar.Main.EventArgs
         public const string CalendarOpenItem = nameof(CalendarOpenItem);
     }
 
-    public class OpenItemEventArgs : System.EventArgs
+    public class OpenItemEventArgs(CalendarItem calendar, string file) : System.EventArgs
     {
-        public OpenItemEventArgs(CalendarItem calendar, string file)
-        {
-            Calendar = calendar;
-            File = file;
-        }
-
-        public CalendarItem Calendar { get; }
-        public string File { get; }
+        public CalendarItem Calendar { get; } = calendar;
+        public string File { get; } = file;
     }
 }
 

@@ -11,9 +11,7 @@ namespace PELDEBEX.Client.Framework
 
     public abstract class BaseClass : IModule
     {
-        #region Private Variables
         private readonly Dictionary<string, Func<string, object, EventArgs, EventArgs>> _handlers = new();
-        #endregion
 
         public virtual void RegisterHandlers()
         {
@@ -54,10 +52,7 @@ namespace PELDEBEX.Client.Framework
             return _moduleInfoCollection;
         }
 
-        public ModuleInfo this[string name]
-        {
-            get { return _modules[name]; }
-        }
+        public ModuleInfo this[string name] => _modules[name];
 
         /// <summary>
         /// Registers a module under the name in its [Module] attribute
@@ -73,27 +68,17 @@ namespace PELDEBEX.Client.Framework
 namespace PELDEBEX.Client.Framework.Attributes
 {
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ModuleAttribute : Attribute
+    public sealed class ModuleAttribute(string name) : Attribute
     {
-        public ModuleAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
+        public string Name { get; } = name;
     }
 }
 
 namespace PELDEBEX.Client.Framework.Default.EventArgs
 {
-    public class ParameterEventArgs<T> : System.EventArgs
+    public class ParameterEventArgs<T>(T parameter) : System.EventArgs
     {
-        public ParameterEventArgs(T parameter)
-        {
-            Parameter = parameter;
-        }
-
-        public T Parameter { get; }
+        public T Parameter { get; } = parameter;
     }
 }
 
