@@ -27,9 +27,6 @@ namespace PELDEBEX.ServerCluster.Calendar
             _items[item.Id] = (item, mht);
         }
 
-        /// <summary>
-        /// Reads an item; with its file, TempLoc is a temporary file holding its MHT body
-        /// </summary>
         public CalendarLong Read(Guid id, bool withFile)
         {
             (CalendarItem item, string mht) = _items[id];
@@ -46,13 +43,11 @@ namespace PELDEBEX.ServerCluster.Calendar
 
 namespace PELDEBEX.Client.Access.Proxy
 {
-    public sealed class Server
-    {
-        public CalendarDB CalendarDB { get; } = new();
-    }
-
     public static class ServerProvider
     {
-        public static Server Server { get; } = new();
+        public static class Server
+        {
+            public static CalendarDB CalendarDB { get; } = new();
+        }
     }
 }

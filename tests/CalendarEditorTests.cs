@@ -16,52 +16,49 @@ using Xunit;
 namespace PELDEBEX.Client.Calendar.Editor.Tests
 {
     [Module(GlobalModuleNames.UserInformation)]
-    public sealed class RecordingModule : IModule
-    {
-        public readonly List<string> Actions = new();
-        public readonly List<EventArgs> Args = new();
-
-        public EventArgs PerformAction(string action, object sender, EventArgs e)
-        {
-            Actions.Add(action);
-            Args.Add(e);
-            return null;
-        }
-    }
-
-    public class CalendarEditorTests
+    public class CalendarEditorTests : IModule
     {
         private readonly Guid _loginUserId = Guid.NewGuid();
-        private RecordingModule _userInformation;
+        private readonly List<string> _actions = new();
+        private readonly List<EventArgs> _args = new();
 
         public CalendarEditorTests()
         {
             Global.Global.LoginUserId = _loginUserId;
             ModuleInfoCollection.InstanceOf().Register(new CalendarEditor());
+            ModuleInfoCollection.InstanceOf().Register(this);
+        }
+
+        public EventArgs PerformAction(string action, object sender, EventArgs e)
+        {
+            _actions.Add(action);
+            _args.Add(e);
+            return null;
         }
 
         private void Perform(string action, EventArgs e)
         {
-            ModuleInfoCollection.InstanceOf().Register(_userInformation = new RecordingModule());
+            _actions.Clear();
+            _args.Clear();
             ModuleInfoCollection.InstanceOf()["Calendar.Editor.Modules.CalendarEditor"].PrimaryModule.PerformAction(action, this, e);
         }
 
         private NewAppointmentEventArgs Compose(string action, ComposeNewAppointmentArgs args, Guid userId)
         {
             Perform(action, args);
-            Assert.Equal(new[] { GlobalActionNames.UserInformationSetUserID, GlobalActionNames.UserInformationOpenModule, CalendarMainActions.CalendarShowEditor }, _userInformation.Actions);
-            Assert.Equal(userId, ((ParameterEventArgs<Guid>)_userInformation.Args[0]).Parameter);
-            return (NewAppointmentEventArgs)_userInformation.Args[2];
+            Assert.Equal(new[] { GlobalActionNames.UserInformationSetUserID, GlobalActionNames.UserInformationOpenModule, CalendarMainActions.CalendarShowEditor }, _actions);
+            Assert.Equal(userId, ((ParameterEventArgs<Guid>)_args[0]).Parameter);
+            return (NewAppointmentEventArgs)_args[2];
         }
 
         [Fact]
         public void ComposeNewAppointmentOpensTheEditorForTheLoggedInUser()
         {
-            List<Guid> entities = new List<Guid> { Guid.NewGuid() };
+            ComposeNewAppointmentArgs args = new ComposeNewAppointmentArgs { Title = "Review" };
             Global.Global.IsViewingSharedCalendar = true;
-            NewAppointmentEventArgs e = Compose(CalendarActions.CalendarComposeNewAppointment, new ComposeNewAppointmentArgs { Entities = entities, Title = "Review" }, _loginUserId);
+            NewAppointmentEventArgs e = Compose(CalendarActions.CalendarComposeNewAppointment, args, _loginUserId);
             Assert.Equal("Review", e.Title);
-            Assert.Same(entities, e.Entities);
+            Assert.Same(args.Entities, e.Entities);
             Assert.False(Global.Global.IsViewingSharedCalendar);
         }
 
@@ -73,30 +70,35 @@ namespace PELDEBEX.Client.Calendar.Editor.Tests
             Assert.True(Global.Global.IsViewingSharedCalendar);
         }
 
+        private Guid ComposeLinked(string action, ComposeNewSharedAppointmentArgs args, Func<NewAppointmentEventArgs, Guid> linkedId)
+        {
+            Compose(action, args, _loginUserId);
+            args.UserId = Guid.NewGuid();
+            return linkedId(Compose(action, args, args.UserId));
+        }
+
         [Fact]
         public void LinkedAppointmentsCarryTheirOwnIdAndFallBackToTheLoggedInUser()
         {
             Guid id = Guid.NewGuid();
-            Guid userId = Guid.NewGuid();
-            Assert.Equal(id, Compose(CalendarActions.CalendarComposeNewOppAppointment, new ComposeNewOpportunityAppointmentArgs { OpportunityId = id }, _loginUserId).OpportunityId);
-            Assert.Equal(id, Compose(CalendarActions.CalendarComposeNewNoteAppointment, new ComposeNewNoteAppointmentArgs { NoteId = id, UserId = userId }, userId).NoteId);
-            Assert.Equal(id, Compose(CalendarActions.CalendarComposeNewTaskAppointment, new ComposeNewTaskAppointmentArgs { TaskId = id }, _loginUserId).TaskId);
-            Assert.Equal(id, Compose(CalendarActions.CalendarComposeNewPhoneAppointment, new ComposeNewPhoneAppointmentArgs { PhoneId = id, UserId = userId }, userId).PhoneId);
+            Assert.Equal(id, ComposeLinked(CalendarActions.CalendarComposeNewOppAppointment, new ComposeNewOpportunityAppointmentArgs { OpportunityId = id }, e => e.OpportunityId));
+            Assert.Equal(id, ComposeLinked(CalendarActions.CalendarComposeNewNoteAppointment, new ComposeNewNoteAppointmentArgs { NoteId = id }, e => e.NoteId));
+            Assert.Equal(id, ComposeLinked(CalendarActions.CalendarComposeNewTaskAppointment, new ComposeNewTaskAppointmentArgs { TaskId = id }, e => e.TaskId));
+            Assert.Equal(id, ComposeLinked(CalendarActions.CalendarComposeNewPhoneAppointment, new ComposeNewPhoneAppointmentArgs { PhoneId = id }, e => e.PhoneId));
         }
 
         [Fact]
         public void ViewAppointmentOpensTheItemReadFromTheServerOrTheOneHandedIn()
         {
-            CalendarItem item = new CalendarItem { Id = Guid.NewGuid(), Subject = "Stored" };
+            CalendarItem item = new CalendarItem { Id = Guid.NewGuid() };
             ServerProvider.Server.CalendarDB.Save(item, "MIME-Version: 1.0");
             Perform(CalendarActions.CalendarViewAppointment, new ViewAppointmentArgs { Id = item.Id });
-            OpenItemEventArgs read = (OpenItemEventArgs)_userInformation.Args[0];
-            Assert.Equal(CalendarMainActions.CalendarOpenItem, _userInformation.Actions[0]);
-            Assert.Equal("Stored", read.Calendar.Subject);
+            OpenItemEventArgs read = (OpenItemEventArgs)_args[0];
+            Assert.Equal(CalendarMainActions.CalendarOpenItem, _actions[0]);
+            Assert.Same(item, read.Calendar);
             Assert.Equal("MIME-Version: 1.0", File.ReadAllText(read.File));
-
             Perform(CalendarActions.CalendarViewAppointment, new ViewAppointmentArgs { Calendar = item, MhtFile = "handed.mht" });
-            Assert.Equal("handed.mht", ((OpenItemEventArgs)_userInformation.Args[0]).File);
+            Assert.Equal("handed.mht", ((OpenItemEventArgs)_args[0]).File);
         }
     }
 }

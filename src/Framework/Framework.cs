@@ -17,9 +17,6 @@ namespace PELDEBEX.Client.Framework
         {
         }
 
-        /// <summary>
-        /// Adds the handler of an action; an action that is not enabled is not performed
-        /// </summary>
         protected void AddSupportedAction(string action, Func<string, object, EventArgs, EventArgs> handler, bool enabled)
         {
             if (enabled)
@@ -41,10 +38,7 @@ namespace PELDEBEX.Client.Framework
 
     public sealed class ModuleInfoCollection
     {
-        #region Private Static Variables
         private static readonly ModuleInfoCollection _moduleInfoCollection = new();
-        #endregion
-
         private readonly Dictionary<string, ModuleInfo> _modules = new();
 
         public static ModuleInfoCollection InstanceOf()
