@@ -48,9 +48,6 @@ namespace PELDEBEX.Client.Framework
 
         public ModuleInfo this[string name] => _modules[name];
 
-        /// <summary>
-        /// Registers a module under the name in its [Module] attribute
-        /// </summary>
         public void Register(IModule module)
         {
             ModuleAttribute attribute = (ModuleAttribute)Attribute.GetCustomAttribute(module.GetType(), typeof(ModuleAttribute));
@@ -61,7 +58,6 @@ namespace PELDEBEX.Client.Framework
 
 namespace PELDEBEX.Client.Framework.Attributes
 {
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class ModuleAttribute(string name) : Attribute
     {
         public string Name { get; } = name;
