@@ -55,10 +55,10 @@ namespace PELDEBEX.Client.Calendar.Editor
         /// <summary>
         /// Opens the editor for a new appointment of the logged-in user
         /// </summary>
-        private EventArgs HandleCalendarComposeNewAppointment(string o, object s, EventArgs t)
+        private EventArgs HandleCalendarComposeNewAppointment(string action, object sender, EventArgs eventArgs)
         {
             Global.Global.IsViewingSharedCalendar = false;
-            ComposeNewAppointmentArgs args = (ComposeNewAppointmentArgs)t;
+            ComposeNewAppointmentArgs args = (ComposeNewAppointmentArgs)eventArgs;
             NewAppointmentEventArgs e = new NewAppointmentEventArgs(args.Entities, args.Title);
             IModule iModule = ModuleInfoCollection.InstanceOf()[GlobalModuleNames.UserInformation].PrimaryModule;
             iModule.PerformAction(GlobalActionNames.UserInformationSetUserID, this, new ParameterEventArgs<Guid>(Global.Global.LoginUserId));
@@ -67,10 +67,10 @@ namespace PELDEBEX.Client.Calendar.Editor
             return null;
         }
 
-        private EventArgs HandleComposeNewSharedAppointment(string o, object s, EventArgs t)
+        private EventArgs HandleComposeNewSharedAppointment(string action, object sender, EventArgs eventArgs)
         {
             Global.Global.IsViewingSharedCalendar = true;
-            ComposeNewSharedAppointmentArgs args = (ComposeNewSharedAppointmentArgs)t;
+            ComposeNewSharedAppointmentArgs args = (ComposeNewSharedAppointmentArgs)eventArgs;
             NewAppointmentEventArgs e = new NewAppointmentEventArgs(args.Entities, args.Title);
             IModule iModule = ModuleInfoCollection.InstanceOf()[GlobalModuleNames.UserInformation].PrimaryModule;
             iModule.PerformAction(GlobalActionNames.UserInformationSetUserID, this, new ParameterEventArgs<Guid>(args.UserId));
@@ -79,10 +79,10 @@ namespace PELDEBEX.Client.Calendar.Editor
             return null;
         }
 
-        private EventArgs HandleCalendarComposeNewOppAppointment(string o, object s, EventArgs t)
+        private EventArgs HandleCalendarComposeNewOppAppointment(string action, object sender, EventArgs eventArgs)
         {
             Global.Global.IsViewingSharedCalendar = true;
-            ComposeNewOpportunityAppointmentArgs args = (ComposeNewOpportunityAppointmentArgs)t;
+            ComposeNewOpportunityAppointmentArgs args = (ComposeNewOpportunityAppointmentArgs)eventArgs;
             NewAppointmentEventArgs e = new NewAppointmentEventArgs(args.Entities, args.Title, args.OpportunityId, Guid.Empty, Guid.Empty, Guid.Empty);
             Guid UserID = args.UserId;
             if (args.UserId == Guid.Empty)
@@ -96,10 +96,10 @@ namespace PELDEBEX.Client.Calendar.Editor
             return null;
         }
 
-        private EventArgs HandleCalendarComposeNewNoteAppointment(string o, object s, EventArgs t)
+        private EventArgs HandleCalendarComposeNewNoteAppointment(string action, object sender, EventArgs eventArgs)
         {
             Global.Global.IsViewingSharedCalendar = true;
-            ComposeNewNoteAppointmentArgs args = (ComposeNewNoteAppointmentArgs)t;
+            ComposeNewNoteAppointmentArgs args = (ComposeNewNoteAppointmentArgs)eventArgs;
             NewAppointmentEventArgs e = new NewAppointmentEventArgs(args.Entities, args.Title, Guid.Empty, args.NoteId, Guid.Empty, Guid.Empty);
             Guid UserId = args.UserId;
             if (args.UserId == Guid.Empty)
@@ -113,10 +113,10 @@ namespace PELDEBEX.Client.Calendar.Editor
             return null;
         }
 
-        private EventArgs HandleCalendarComposeNewTaskAppointment(string o, object s, EventArgs t)
+        private EventArgs HandleCalendarComposeNewTaskAppointment(string action, object sender, EventArgs eventArgs)
         {
             Global.Global.IsViewingSharedCalendar = true;
-            ComposeNewTaskAppointmentArgs args = (ComposeNewTaskAppointmentArgs)t;
+            ComposeNewTaskAppointmentArgs args = (ComposeNewTaskAppointmentArgs)eventArgs;
             NewAppointmentEventArgs e = new NewAppointmentEventArgs(args.Entities, args.Title, Guid.Empty, Guid.Empty, args.TaskId, Guid.Empty);
             Guid UserId = args.UserId;
             if (args.UserId == Guid.Empty)
@@ -130,10 +130,10 @@ namespace PELDEBEX.Client.Calendar.Editor
             return null;
         }
 
-        private EventArgs HandleCalendarComposeNewPhoneAppointment(string o, object s, EventArgs t)
+        private EventArgs HandleCalendarComposeNewPhoneAppointment(string action, object sender, EventArgs eventArgs)
         {
             Global.Global.IsViewingSharedCalendar = true;
-            ComposeNewPhoneAppointmentArgs args = (ComposeNewPhoneAppointmentArgs)t;
+            ComposeNewPhoneAppointmentArgs args = (ComposeNewPhoneAppointmentArgs)eventArgs;
             NewAppointmentEventArgs e = new NewAppointmentEventArgs(args.Entities, args.Title, Guid.Empty, Guid.Empty, Guid.Empty, args.PhoneId);
             Guid UserId = args.UserId;
             if (args.UserId == Guid.Empty)
@@ -147,9 +147,9 @@ namespace PELDEBEX.Client.Calendar.Editor
             return null;
         }
 
-        private EventArgs HandleCalendarViewAppointment(string o, object s, EventArgs t)
+        private EventArgs HandleCalendarViewAppointment(string action, object sender, EventArgs eventArgs)
         {
-            ViewAppointmentArgs args = (ViewAppointmentArgs)t;
+            ViewAppointmentArgs args = (ViewAppointmentArgs)eventArgs;
             OpenItemEventArgs openArgs;
             if (args.Calendar == null)
             {
